@@ -93,11 +93,11 @@ namespace JalviRio.WebControls{
 			System.Web.UI.Control ctr = Page.FindControl(TextBoxID);
 			if(ctr is TextBox)
 			{
-                string DateFormat2=DateFormat.Replace("<","");
-                DateFormat2=DateFormat2.Replace(">","");
-                DateFormat2=DateFormat2.Replace("m","M");
+                string netDateFormat=DateFormat.Replace("<","");
+                netDateFormat=netDateFormat.Replace(">","");
+                netDateFormat=netDateFormat.Replace("m","M");
 				//设置默认时间
-				if(((TextBox)ctr).Text=="")((TextBox)ctr).Text = System.DateTime.Now.ToString(DateFormat2);
+				if(((TextBox)ctr).Text=="")((TextBox)ctr).Text = System.DateTime.Now.ToString(netDateFormat);
 				
 				if(!Expand)
 				{
