@@ -123,10 +123,8 @@ namespace JalviRio.WebControls{
 				writer.Write("\n<!------------------------------------------------------------------------------------------>\n");
 				writer.Write("\n<!---- Copyright(c)2004-2008 JALVIRIO Co,ltd. Code by DEVELOPER.(developer@mail.example) ------>\n");
 				writer.Write("\n<!------------------------------------------------------------------------------------------>\n");
-				string script = "";
 				ResourceManager rm = new ResourceManager("JalviRio.WebControls.CUCalendar",base.GetType().Assembly);
-				script		  = rm.GetString("CUCalendarScript");
-				writer.Write(script);
+				writer.Write(rm.GetString("CUCalendarScript"));
 				Page.RegisterClientScriptBlock("CUCalendarScript","");
 			}
 			writer.Write("\n<!----------------- JalviRio.CUCalendar Strat. ------------------->\n");
