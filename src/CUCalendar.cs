@@ -175,9 +175,7 @@ namespace JalviRio.WebControls{
 			try
 			{
 				CUCalendar ctr	=	(CUCalendar) Component;
-				string strDesign	=	"<table style=\"border:1px solid #000000;font-size:12px;background-color:" + ctr.MainColor + ";\"><tr><td>日历控件：" + ctr.ID + "<br>绑定TextBox对象：" + ctr.TextBoxID + "</td></tr></table>";
-
-				return strDesign;
+				return "<table style=\"border:1px solid #000000;font-size:12px;background-color:" + ctr.MainColor + ";\"><tr><td>日历控件：" + ctr.ID + "<br>绑定TextBox对象：" + ctr.TextBoxID + "</td></tr></table>";
 			}
 			catch (Exception e)
 			{
@@ -187,8 +185,7 @@ namespace JalviRio.WebControls{
 		// 强制设计器在出现运行时错误生成将显示创建控件出错的HTML字符串
 		protected override string GetErrorDesignTimeHtml(Exception e)
 		{
-			string strErrorMsg = "创建控件出错 出错信息为：" + e.Message;
-			return CreatePlaceHolderDesignTimeHtml(strErrorMsg);
+			return CreatePlaceHolderDesignTimeHtml("创建控件出错 出错信息为：" + e.Message);
 		}
 	}
 }
